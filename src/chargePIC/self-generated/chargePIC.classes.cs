@@ -303,7 +303,7 @@ namespace chargePIC
         public int WPlanIndex { get => wplan_index; set => wplan_index = value; }
         public bool TwoBytes { get => twobytes; set => twobytes = value; }
 
-        System.Drawing.Color[] MessageColor = { System.Drawing.Color.Blue, System.Drawing.Color.Black, System.Drawing.Color.Black, System.Drawing.Color.Red };
+        internal static System.Drawing.Color[] MessageColor = { System.Drawing.Color.Blue, System.Drawing.Color.Black, System.Drawing.Color.Black, System.Drawing.Color.Red };
 
         public Memory(int n, bool twoBytes = true) : this(n, new Word(63, 255), twoBytes)
         {
@@ -326,6 +326,80 @@ namespace chargePIC
                 this.Table[i].high = w.high;
                 this.Table[i].low = w.low;
             }
+        }
+    }
+
+    /// <summary>
+    /// A program memory word (or an EEPROM byte in low).
+    /// </summary>
+    struct Word
+    {
+        public byte high;
+        public byte low;
+
+        public Word(byte high, byte low)
+        {
+            this.high = high;
+            this.low = low;
+        }
+
+        public byte High { get => high; set => high = value; }
+        public byte Low { get => low; set => low = value; }
+
+        /// <summary>
+        /// Four hex digits, high byte first.
+        /// </summary>
+        public string WordToString => high.ToString("X2") + low.ToString("X2");
+    }
+
+    /// <summary>
+    /// An interval of memory addresses, both ends included.
+    /// </summary>
+    class MemInterval
+    {
+        public int Min { get; }
+        public int Max { get; }
+
+        public MemInterval(int min, int max)
+        {
+            Min = min;
+            Max = max;
+        }
+    }
+
+    /// <summary>
+    /// A PIC device and its properties, as hex strings from SettingsDevice.
+    /// </summary>
+    class Device
+    {
+        public string Name { get; }
+        public string ID { get; }
+        public string ProgMemSize { get; }
+        public string EEPROMsize { get; }
+        public string EEPROMstartAddr { get; }
+        public string Config1Addr { get; }
+        public string Config2Addr { get; }
+
+        public Device(string name, string ID, string ProgMemSize, string EEPROMsize, string EEPROMstartAddr, string Config1Addr, string Config2Addr)
+        {
+            Name = name;
+            this.ID = ID;
+            this.ProgMemSize = ProgMemSize;
+            this.EEPROMsize = EEPROMsize;
+            this.EEPROMstartAddr = EEPROMstartAddr;
+            this.Config1Addr = Config1Addr;
+            this.Config2Addr = Config2Addr;
+        }
+    }
+
+    static class StringExtensions
+    {
+        /// <summary>
+        /// The int that the hex digits of the string give.
+        /// </summary>
+        public static int HexToInt(this string hex)
+        {
+            return int.Parse(hex, global::System.Globalization.NumberStyles.HexNumber);
         }
     }
 
