@@ -112,6 +112,17 @@ namespace chargePIC
         {
             Login = PortOpen = Hex = false;
             comPort.DataReceived += new SerialDataReceivedEventHandler(comPort_DataReceived);
+            if (Type.GetType("Mono.Runtime") != null) //Mono's SerialPort never raises DataReceived: poll for what arrives
+                new System.Threading.Thread(() =>
+                {
+                    while (true)
+                        try
+                        {
+                            if (comPort.IsOpen && comPort.BytesToRead > 0) comPort_DataReceived(comPort, null);
+                            else System.Threading.Thread.Sleep(1);
+                        }
+                        catch (Exception) { } //port closed meanwhile
+                }) { IsBackground = true }.Start();
         }
 
         //Low level rx events definition
@@ -623,12 +634,12 @@ namespace chargePIC
         public void RxLogin()
         {
             uartEventArgs e = GetRxEventArg();
-            onRxLoginEvent(e);
             Login = true;
             BLoaderRootAddr = int.Parse(string.Format("{0}", e.Buffer[1] * 16 * 16 + e.Buffer[2]));
             BLoaderSize = int.Parse(string.Format("{0}", e.Buffer[3] * 16 * 16 + e.Buffer[4]));
             BLoaderOffset = int.Parse(string.Format("{0}", e.Buffer[5] * 16 * 16 + e.Buffer[6]));
             Login = true;
+            onRxLoginEvent(e);
             DownLoadBLoader();
         }
 
@@ -753,6 +764,7 @@ namespace chargePIC
                 Array.Copy(m.Table, i, byteArr, 0, 8);
                 string[] ascii = new string[progMem.TwoBytes ? 16 : 8]; //ascii string of 16 or 8 characters
                 displayMemArgs.Str[0] = String.Format("{0,4:X4}", i);
+                displayMemArgs.ProtectedArea = false;
 
                 for (int j = 0; j < byteArr.Length; j++)
                 {
@@ -776,7 +788,6 @@ namespace chargePIC
                         else
                             ascii[j] = ".";
                     }
-                    displayMemArgs.ProtectedArea = false;
 
                     if ((i + j < offset))
                     {
