@@ -101,7 +101,9 @@ namespace chargePIC
             if (FoscTextBox.Text.Trim() != "")
             {
                 TimeOutListView.Items.Clear();
+                TimeOutListView.BeginUpdate(); //Mono lays the list out again at each row otherwise
                 TimeOutCalculate(float.Parse(FoscTextBox.Text), (int)TimeOutNumericUpDown.Value);
+                TimeOutListView.EndUpdate();
             }
         }
     }

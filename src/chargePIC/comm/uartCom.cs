@@ -1038,6 +1038,7 @@ namespace chargePIC
 
         private void ChkSumError()
         {
+            receivedData.Clear();
             onChkSumErrorEvent(new uartEventArgs(LastTx));
         }
         
