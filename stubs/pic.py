@@ -1,10 +1,10 @@
 #!/usr/bin/env python3
 """Stand-in for a PIC16F87/88 running the chargePIC serial bootloader, on the far end of a pseudo-terminal.
 
-Usage: pic.py LINK_PATH [PIC16F87|PIC16F88] [--noise N]
+Usage: pic.py LINK_PATH [PIC16F87|PIC16F88] [--noise N] [--stray N]
 Makes a pty, links its other end to LINK_PATH (the port name to open in chargePIC) and answers the
 bootloader's frames from a memory image kept while it runs. --noise N corrupts the Nth write frame
-as line noise would, so that its checksum fails once."""
+as line noise would, so that its checksum fails once; --stray N adds a stray byte to the Nth answer."""
 import os, sys, tty
 
 ROOT, SIZE, OFFSET = 0x0F00, 0x0100, 4   # bootloader's first address, its length and its jump, in words
@@ -20,14 +20,15 @@ def protected(addr):
 def main():
     args = sys.argv[1:]
     noise = int(args.pop(args.index('--noise') + 1)) if '--noise' in args else 0
-    args = [a for a in args if a != '--noise']
+    stray = int(args.pop(args.index('--stray') + 1)) if '--stray' in args else 0
+    args = [a for a in args if a not in ('--noise', '--stray')]
     link, name = args[0], (args[1] if len(args) > 1 else 'PIC16F88')
     prog = [0x3FFF] * PROG_WORDS
     prog[:OFFSET] = [0x3000 | ROOT >> 8, 0x008A, 0x2800 | ROOT & 0x7FF, 0x0000][:OFFSET]  # movlw, movwf PCLATH, goto ROOT
     for a in range(ROOT, ROOT + SIZE):
         prog[a] = 0x3400 | a & 0xFF
     eeprom = [0xFF] * EEPROM_BYTES
-    writes = 0
+    writes = answers = 0
 
     master, slave = os.openpty()
     tty.setraw(slave)  # the slave stays open here too, so the pty outlives the program closing its port
@@ -73,6 +74,9 @@ def main():
             else:
                 print('logout: the user application runs', flush=True)
                 continue
+            answers += 1
+            if answers == stray:
+                answer.append(0)
             os.write(master, bytes(answer))
 
 
