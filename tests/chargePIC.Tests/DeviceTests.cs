@@ -50,12 +50,14 @@ namespace chargePIC.Tests
             Await(h => comm.endReadMemEvent += h, comm.TxLogin);
         }
 
-        [Fact]
-        public void ConnectReadsTheBootloadersAddressesAndProtectedArea()
+        [Theory]
+        [InlineData("")]
+        [InlineData("--stray 1")] // a stray byte after the login answer
+        public void ConnectReadsTheBootloadersAddressesAndProtectedArea(string stubOptions)
         {
             int[] atLoginEvent = null;
             comm.RxLoginEvent += (s, e) => atLoginEvent = new[] { comm.BLoaderRootAddr, comm.BLoaderSize, comm.BLoaderOffset };
-            Connect();
+            Connect(stubOptions);
             Assert.True(comm.Login);
             Assert.Equal(new[] { 0x0F00, 0x0100, 4 }, atLoginEvent);
             var view = HexFile.View(comm, () => comm.ViewProgMem(true));

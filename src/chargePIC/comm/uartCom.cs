@@ -432,31 +432,31 @@ namespace chargePIC
                 {
                     onRxFrameErrorEvent(GetRxEventArg());
                 }
-                else if (receivedData.First() == LOGIN_TO_DEVICE && receivedData.Count == 10)
+                else if (receivedData.First() == LOGIN_TO_DEVICE && receivedData.Count >= 10)
                 {
                     RxLogin();
                 }
-                else if (receivedData.First() == WRITE_TO_PROG && receivedData.Count == 6)
+                else if (receivedData.First() == WRITE_TO_PROG && receivedData.Count >= 6)
                 {
                     RxWriteMemory();
                 }
-                else if (receivedData.First() == WRITE_TO_EEPROM && receivedData.Count == 6)
+                else if (receivedData.First() == WRITE_TO_EEPROM && receivedData.Count >= 6)
                 {
                     RxWriteEEPROM();
                 }
-                else if (receivedData.First() == CHECKSUM_ERROR && receivedData.Count == 2)
+                else if (receivedData.First() == CHECKSUM_ERROR && receivedData.Count >= 2)
                 {
                     ChkSumError();
                 }
-                else if (receivedData.First() == ERASE_PROG && receivedData.Count == 6)
+                else if (receivedData.First() == ERASE_PROG && receivedData.Count >= 6)
                 {
                     RxEraseMemory();
                 }
-                else if (receivedData.First() == READ_PROG && receivedData.Count == 6)
+                else if (receivedData.First() == READ_PROG && receivedData.Count >= 6)
                 {
                     RxReadMemory();
                 }
-                else if (receivedData.First() == READ_EEPROM && receivedData.Count == 6)
+                else if (receivedData.First() == READ_EEPROM && receivedData.Count >= 6)
                 {
                     RxReadEEPROM();
                 }
