@@ -184,6 +184,7 @@ namespace chargePIC
             HexListView.Items.Clear();
             comm.ImportHexFile(OpenHexFileDialog.FileName);
             HexListView.EndUpdate();
+            UpdateButtons();
         }
 
         private void ViewProgMemButton_Click(object sender, EventArgs e)

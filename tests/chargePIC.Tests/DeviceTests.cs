@@ -85,10 +85,12 @@ namespace chargePIC.Tests
             Assert.Equal("FF", HexFile.View(comm, comm.ViewEEPROM)["0000"].Str[1]);
         }
 
-        [Fact]
-        public void WrittenProgramIsVerifiedAndReadBack()
+        [Theory]
+        [InlineData(new string[0], "3FFF")]
+        [InlineData(new[] { ":02004000AA3FD5" }, "3FAA")] // the highest word at 20, a multiple of 32
+        public void WrittenProgramIsVerifiedAndReadBack(string[] extraLines, string word20)
         {
-            comm.ImportHexFile(HexFile.Write());
+            comm.ImportHexFile(HexFile.Write(extraLines));
             Connect();
             int errors = 0;
             comm.writeMemErrorEvent += (s, e) => errors++;
@@ -100,18 +102,23 @@ namespace chargePIC.Tests
             var view = HexFile.View(comm, () => comm.ViewProgMem(true));
             Assert.Equal(new[] { "300F", "008A", "2F00", "0000", "3463" }, view["0000"].Str.Skip(1).Take(5));
             Assert.Equal(new[] { "3473", "3421", "2814", "3FFF" }, view["0018"].Str.Skip(1).Take(4));
+            Assert.Equal(word20, view["0020"].Str[1]);
         }
 
-        [Fact]
-        public void ApplicationReachingTheBootloaderIsNotErased()
+        [Theory]
+        [InlineData(":021E00000800D8")] // a word at the bootloader's root
+        [InlineData(":021E20000800B8", ":02003800BB3FCC")] // a word inside the bootloader, then a lower one
+        public void ApplicationReachingTheBootloaderIsNotErased(params string[] extraLines)
         {
             Connect();
             bool erased = false;
             comm.startEraseMemEvent += (s, e) => erased = true;
-            Await(h => comm.userAppBoundaryErrorEvent += h, () => comm.ImportHexFile(HexFile.Write(":021E20000800B8")));
+            Await(h => comm.userAppBoundaryErrorEvent += h, () => comm.ImportHexFile(HexFile.Write(extraLines)));
             Assert.True(comm.HexError);
             Await(h => comm.userAppBoundaryErrorEvent += h, comm.UpLoadUserApp);
             Assert.False(erased);
+            comm.ImportHexFile(HexFile.Write());
+            Assert.False(comm.HexError);
         }
 
         [Fact]

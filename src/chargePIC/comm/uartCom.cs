@@ -815,6 +815,7 @@ namespace chargePIC
             int addrOffset = 0;
             byte[] lineBytes;
 
+            UserHighAddr = 0;
             var reader = new StreamReader(hexFile, true); //detect unicode if any
             while ((line = reader.ReadLine()) != null) //read complete file
             {
@@ -851,7 +852,7 @@ namespace chargePIC
                             progMem.Table[address].high = tbyteHigh[0];
                             progMem.Table[address].low = tbyteLow[0];
                             onUserHighAddrEvent(new uartEventArgs(address));
-                            UserHighAddr = address;
+                            UserHighAddr = Math.Max(UserHighAddr, address);
 
                         }
                         // Add indicator where Configuration bytes are
@@ -878,7 +879,7 @@ namespace chargePIC
 
             if (Login) //if connected to device
             {
-                if (BLoaderRootAddr < UserHighAddr)
+                if (BLoaderRootAddr <= UserHighAddr)
                 {
                     HexError = true;
                     onUserAppBoundaryErrorEvent(new uartEventArgs());
@@ -893,11 +894,11 @@ namespace chargePIC
         {
             int endPoint;
             if (UserHighAddr % 32 == 0)
-                endPoint = UserHighAddr;
+                endPoint = UserHighAddr + 32;
             else
                 endPoint = ((UserHighAddr / 32 + 1) * 32);
 
-            if (BLoaderRootAddr < UserHighAddr)
+            if (BLoaderRootAddr <= UserHighAddr)
             {
                 HexError = true;
                 onUserAppBoundaryErrorEvent(new uartEventArgs());
