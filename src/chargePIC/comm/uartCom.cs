@@ -506,8 +506,8 @@ namespace chargePIC
 
         internal void RefreshComPortList(IEnumerable<string> previousPortNames, object selectedItem)
         {
-            string comPort = RefreshComPortList(previousPortNames, selectedItem as string);
-            if (!string.IsNullOrEmpty(comPort))
+            string selectedPort = RefreshComPortList(previousPortNames, selectedItem as string);
+            if (!string.IsNullOrEmpty(selectedPort))
             {
                 PortName_LoadList();
             }
@@ -634,10 +634,9 @@ namespace chargePIC
         public void RxLogin()
         {
             uartEventArgs e = GetRxEventArg();
-            Login = true;
-            BLoaderRootAddr = int.Parse(string.Format("{0}", e.Buffer[1] * 16 * 16 + e.Buffer[2]));
-            BLoaderSize = int.Parse(string.Format("{0}", e.Buffer[3] * 16 * 16 + e.Buffer[4]));
-            BLoaderOffset = int.Parse(string.Format("{0}", e.Buffer[5] * 16 * 16 + e.Buffer[6]));
+            BLoaderRootAddr = e.Buffer[1] * 16 * 16 + e.Buffer[2];
+            BLoaderSize = e.Buffer[3] * 16 * 16 + e.Buffer[4];
+            BLoaderOffset = e.Buffer[5] * 16 * 16 + e.Buffer[6];
             Login = true;
             onRxLoginEvent(e);
             DownLoadBLoader();
@@ -686,10 +685,7 @@ namespace chargePIC
         private void RxReadMemory()
         {
             uartEventArgs e = GetRxEventArg();
-            var addr = new byte[2];
-            addr[0] = e.Buffer[1];
-            addr[1] = e.Buffer[2];
-            int pos = addr[0] * 16 * 16 + addr[1];
+            int pos = e.Buffer[1] * 16 * 16 + e.Buffer[2];
             progMem.Table[pos].high = e.Buffer[3];
             progMem.Table[pos].low = e.Buffer[4];
             onRxReadMemEvent(e);
@@ -754,37 +750,37 @@ namespace chargePIC
             if (m == progMem) EEPROM = false;
             else EEPROM = true;
 
-            Word[] byteArr = new Word[8]; //byte array of 8 bytes
+            Word[] lineWords = new Word[8]; //the 8 words of a line
 
             for (int i = 0; i < m.Table.Length; i = i + 8)
             {
                 var displayMemArgs = new uartEventArgs();
                 displayMemArgs.Str = new string[10];
                 displayMemArgs.EEPROM = EEPROM;
-                Array.Copy(m.Table, i, byteArr, 0, 8);
+                Array.Copy(m.Table, i, lineWords, 0, 8);
                 string[] ascii = new string[progMem.TwoBytes ? 16 : 8]; //ascii string of 16 or 8 characters
                 displayMemArgs.Str[0] = String.Format("{0,4:X4}", i);
                 displayMemArgs.ProtectedArea = false;
 
-                for (int j = 0; j < byteArr.Length; j++)
+                for (int j = 0; j < lineWords.Length; j++)
                 {
                     if (m.TwoBytes)
                     {
-                        displayMemArgs.Str[j + 1] = byteArr[j].WordToString;
-                        if (byteArr[j].High > 0x1F && byteArr[j].High < 0x80)
-                            ascii[j * 2] = ((char)byteArr[j].High).ToString(); //add ascii char to string
+                        displayMemArgs.Str[j + 1] = lineWords[j].WordToString;
+                        if (lineWords[j].High > 0x1F && lineWords[j].High < 0x80)
+                            ascii[j * 2] = ((char)lineWords[j].High).ToString(); //add ascii char to string
                         else
                             ascii[j * 2] = ".";
-                        if (byteArr[j].Low > 0x1F && byteArr[j].Low < 0x80)
-                            ascii[(j * 2) + 1] = ((char)byteArr[j].Low).ToString(); //add ascii char to string
+                        if (lineWords[j].Low > 0x1F && lineWords[j].Low < 0x80)
+                            ascii[(j * 2) + 1] = ((char)lineWords[j].Low).ToString(); //add ascii char to string
                         else
                             ascii[(j * 2) + 1] = ".";
                     }
                     else
                     {
-                        displayMemArgs.Str[j + 1] = byteArr[j].WordToString.Substring(2);
-                        if (byteArr[j].Low > 0x1F && byteArr[j].Low < 0x80)
-                            ascii[j] = ((char)byteArr[j].Low).ToString();
+                        displayMemArgs.Str[j + 1] = lineWords[j].WordToString.Substring(2);
+                        if (lineWords[j].Low > 0x1F && lineWords[j].Low < 0x80)
+                            ascii[j] = ((char)lineWords[j].Low).ToString();
                         else
                             ascii[j] = ".";
                     }
@@ -837,20 +833,19 @@ namespace chargePIC
                     {
                         address = (addrOffset + i) / 2;
                         string word = string.Concat((char)lineBytes[11 + 2 * i], (char)lineBytes[12 + 2 * i], (char)lineBytes[9 + 2 * i], (char)lineBytes[10 + 2 * i]);
-                        byte[] tbyteHigh = BitConverter.GetBytes(string.Concat((char)lineBytes[11 + (2 * i)], (char)lineBytes[12 + (2 * i)]).HexToInt());
-                        byte[] tbyteLow = BitConverter.GetBytes(string.Concat((char)lineBytes[9 + (2 * i)], (char)lineBytes[10 + (2 * i)]).HexToInt());
+                        byte highByte = (byte)string.Concat((char)lineBytes[11 + (2 * i)], (char)lineBytes[12 + (2 * i)]).HexToInt();
+                        byte lowByte = (byte)string.Concat((char)lineBytes[9 + (2 * i)], (char)lineBytes[10 + (2 * i)]).HexToInt();
 
                         uartEventArgs HexParseArg = new uartEventArgs();
                         HexParseArg.Str = new string[3];
                         HexParseArg.Str[0] = string.Format("{0,4:D4}", ++lineNum);
-                        string temp = "0000" + address.ToString("X");
-                        HexParseArg.Str[1] = temp.Substring(temp.Length - 4);
+                        HexParseArg.Str[1] = address.ToString("X4");
                         HexParseArg.Str[2] = word;
                         onAddHexParseLineEvent(HexParseArg);
                         if (address < progMem.Table.Length)
                         {
-                            progMem.Table[address].high = tbyteHigh[0];
-                            progMem.Table[address].low = tbyteLow[0];
+                            progMem.Table[address].high = highByte;
+                            progMem.Table[address].low = lowByte;
                             onUserHighAddrEvent(new uartEventArgs(address));
                             UserHighAddr = Math.Max(UserHighAddr, address);
 
@@ -867,15 +862,15 @@ namespace chargePIC
                         // Add Import points for Data EEPROM
                         if (address >= EEPROMstartAddr)
                         {
-                            dataEEPROM.Table[address - EEPROMstartAddr].high = tbyteHigh[0];
-                            dataEEPROM.Table[address - EEPROMstartAddr].low = tbyteLow[0];
+                            dataEEPROM.Table[address - EEPROMstartAddr].high = highByte;
+                            dataEEPROM.Table[address - EEPROMstartAddr].low = lowByte;
                         }
                     }
                 }
             }
             reader.Close();
             Hex = true;
-            onEndHexImportEvent((new uartEventArgs()));
+            onEndHexImportEvent(new uartEventArgs());
 
             if (Login) //if connected to device
             {
@@ -1078,10 +1073,7 @@ namespace chargePIC
         private void RxReadEEPROM()
         {
             uartEventArgs e = GetRxEventArg();
-            var addr = new byte[2];
-            addr[0] = e.Buffer[1];
-            addr[1] = e.Buffer[2];
-            int pos = addr[0] * 16 * 16 + addr[1];
+            int pos = e.Buffer[1] * 16 * 16 + e.Buffer[2];
             dataEEPROM.Table[pos].high = e.Buffer[3];
             dataEEPROM.Table[pos].low = e.Buffer[4];
             onRxReadEEPROMEvent(e);
