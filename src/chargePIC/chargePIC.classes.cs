@@ -305,7 +305,7 @@ namespace chargePIC
 
         internal static System.Drawing.Color[] MessageColor = { System.Drawing.Color.Blue, System.Drawing.Color.Black, System.Drawing.Color.Black, System.Drawing.Color.Red };
 
-        public Memory(int n, bool twoBytes = true) : this(n, new Word(63, 255), twoBytes)
+        public Memory(int n, bool twoBytes = true) : this(n, new Word(0x3F, 0xFF), twoBytes)
         {
         }
 
