@@ -44,22 +44,22 @@ namespace chargePIC
 
         private void TimeOutCalculate(float Fosc, int TO)
         {
-            int d;
-            double rl;
-            int rH;
-            double Tos = TO;
-            for (d = 1; d <= 8; d *= 2)
+            int prescaler;
+            double ticks;
+            int repeatCount;
+            double Tos;
+            for (prescaler = 1; prescaler <= 8; prescaler *= 2)
             {
-                for (rl = 0; rl < 65536; rl++)
+                for (ticks = 0; ticks < 65536; ticks++)
                 {
-                    for (rH = 1; rH < 256; rH++)
+                    for (repeatCount = 1; repeatCount < 256; repeatCount++)
                     {
-                        Tos = (1 / (Fosc / 4)) * d * rl * rH;
-                        if ((Tos >= TO) & (Tos < TO + 0.001))
+                        Tos = (1 / (Fosc / 4)) * prescaler * ticks * repeatCount;
+                        if ((Tos >= TO) && (Tos < TO + 0.001))
                         {
-                            ListViewItem lvi = new ListViewItem(string.Format("{0:0}", d));
-                            lvi.SubItems.Add(string.Format("{0:0}", 65535 - rl));
-                            lvi.SubItems.Add(string.Format("{0:0}", rH));
+                            ListViewItem lvi = new ListViewItem(string.Format("{0:0}", prescaler));
+                            lvi.SubItems.Add(string.Format("{0:0}", 65535 - ticks));
+                            lvi.SubItems.Add(string.Format("{0:0}", repeatCount));
                             lvi.SubItems.Add(string.Format("{0:0.00}", Tos));
                             ViewTimeOut(lvi);
                         }
@@ -92,7 +92,7 @@ namespace chargePIC
         {
             // Accept only numbers, backspace and enter...
             char ch = e.KeyChar;
-            if (!char.IsDigit(ch) && ch != 8 && ch != 13)
+            if (!char.IsDigit(ch) && ch != (char)Keys.Back && ch != (char)Keys.Enter)
                 e.Handled = true;
         }
 
