@@ -887,11 +887,7 @@ namespace chargePIC
 
         public void UpLoadUserApp()
         {
-            int endPoint;
-            if (UserHighAddr % 32 == 0)
-                endPoint = UserHighAddr + 32;
-            else
-                endPoint = ((UserHighAddr / 32 + 1) * 32);
+            int endPoint = (UserHighAddr / 32 + 1) * 32; //the end of the row that holds the highest word
 
             if (BLoaderRootAddr <= UserHighAddr)
             {
